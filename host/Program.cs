@@ -12,7 +12,7 @@ while (!Engine.Quit && (line = Console.ReadLine()) != null) {
 	int last = rest.LastIndexOf(' ');
 	try {
 		switch (words[0]) {
-			case "wait": Engine.Run(double.Parse(rest, CultureInfo.InvariantCulture)); break;
+			case "wait": Engine.Run(double.Parse(rest, CultureInfo.InvariantCulture), true); break;
 			case "key": Engine.PressKey(Enum.Parse<KeyCode>(rest, true)); break;
 			case "button": Engine.PressButton(rest); break;
 			case "axis": Engine.SetAxis(rest.Substring(0, last), float.Parse(rest.Substring(last + 1), CultureInfo.InvariantCulture)); break;

@@ -2,8 +2,10 @@
 // which the host and the tests drive; Application, Time and Debug are the engine's.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Text;
+using System.Threading;
 
 namespace UnityEngine {
 	public static class Engine {
@@ -35,7 +37,6 @@ namespace UnityEngine {
 			time = fixedTime = 0;
 			Time.timeScale = 1;
 			Screen.SetResolution(1920, 1080, true);
-			QualitySettings.SetQualityLevel(3);
 			Quit = false;
 			buildLevel = builder;
 			pendingLevel = level;
@@ -45,9 +46,14 @@ namespace UnityEngine {
 			return new GameObject(name, false);
 		}
 
-		public static void Run(double seconds) {
-			for (long frames = (long)Math.Round(seconds / FrameTime); frames > 0 && !Quit; frames--)
+		/// <summary>Runs frames for that much game time; in real time, each frame waits for its turn on the clock.</summary>
+		public static void Run(double seconds, bool realTime = false) {
+			Stopwatch clock = Stopwatch.StartNew();
+			for (long frame = 1; frame <= Math.Round(seconds / FrameTime) && !Quit; frame++) {
 				Frame();
+				if (realTime)
+					Thread.Sleep(TimeSpan.FromSeconds(Math.Max(0, frame * FrameTime - clock.Elapsed.TotalSeconds)));
+			}
 		}
 
 		public static void Frame() {
