@@ -183,6 +183,7 @@ public class fxScript : MonoBehaviour {
 	
 	public void killFireworks()
 	{
+		particleSystem.Clear();
 	}
 	
 	
