@@ -71,7 +71,7 @@ namespace UnityEngine {
 				Each("FixedUpdate");
 				Physics.CheckTriggers();
 			}
-			foreach (AudioSource source in components.OfType<AudioSource>().ToArray())
+			foreach (AudioSource source in components.OfType<AudioSource>())
 				source.Advance((float)FrameTime);
 			Each("Update");
 			for (int i = 0; i < invokes.Count; i++) {

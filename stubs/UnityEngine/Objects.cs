@@ -10,9 +10,7 @@ namespace UnityEngine {
 		public virtual string name { get; set; }
 
 		public static Object Instantiate(Object original) {
-			GameObject copy = GameObject.Copy((GameObject)original, null);
-			Engine.Enter(copy);
-			return copy;
+			return Instantiate(original, ((GameObject)original).transform.position, Quaternion.identity);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {

@@ -38,7 +38,7 @@ namespace UnityEngine {
 						error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
 			}
-			catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException) {
+			catch (Exception e) {
 				error = e.Message;
 			}
 		}
