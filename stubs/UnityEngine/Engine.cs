@@ -29,9 +29,7 @@ namespace UnityEngine {
 		public static void Start(Action<int> builder, int level) {
 			foreach (GameObject gameObject in objects.ToArray())
 				Leave(gameObject);
-			doomed.Clear();
 			drawn.Clear();
-			Physics.overlaps.Clear();
 			Input.axes.Clear();
 			Input.Clear();
 			time = fixedTime = 0;
