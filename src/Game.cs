@@ -230,6 +230,7 @@ public class Game : MonoBehaviour {
 		gameState = 1;
 		step = 0;
 		playerBeatCount = 0;
+		currentMoveIndex = 0;
 		
 		// Initial moves
 		move = new int[]{0,0,0,0,0,0,0,0,5,0,0,0,1,0,2,0};
@@ -239,6 +240,7 @@ public class Game : MonoBehaviour {
 			// Moves have to stay in the range 0 to 5.
 			moveIndicator[i].renderer.material.mainTexture = indicatorTexture[move[i]+n];
 			moveIndicator[i].position = moveIndicatorEnd-(i*moveIndicatorStep);
+			moveIndicator[i].localScale = Vector3.one;
 		}
 		moveIndicatorEaseSpeed = 0;
 		

@@ -71,6 +71,7 @@ public class GameTests {
 	[Fact]
 	public void HittingAFigureMovesTenPointsAndSwapsThePlayersForTheNextRound() {
 		Game game = Play.Round();
+		Engine.Run(0.9);
 		Play.Aim("figure1");
 		Play.Click();
 		Assert.Equal(new[] { 35f, 15f }, game.scorePlayer);
@@ -84,6 +85,16 @@ public class GameTests {
 
 		ApplicationManager.controllersUsed = true;
 		Play.Button("P2 A");
+		// The new round's board starts afresh: the second indicator, played last round, scrolls
+		// toward the first at full size, and the half set swaps after its eight moves.
+		Transform[] indicators = Engine.objects.Where(o => o.name == "moveIndicator(Clone)").Select(o => o.transform).ToArray();
+		Vector3 target = indicators[0].position;
+		float distance = (indicators[1].position - target).sqrMagnitude;
+		Engine.Run(0.1);
+		Assert.Equal(Vector3.one, indicators[1].localScale);
+		Assert.True((indicators[1].position - target).sqrMagnitude < distance);
+		Assert.True(Play.Until(() => game.move[0] == 5, 8));
+		Assert.Equal(9, game.playerBeatCount);
 		Play.Aim("player");
 		Play.Click();
 		Assert.Equal(new[] { 35f, 15f }, game.scorePlayer);
