@@ -54,6 +54,7 @@ public static class Levels {
 		Shown("target").transform.position = new Vector3(0, 2, -140.668f);
 
 		GameObject pill = Object("pill");
+		pill.transform.position = new Vector3(0, 50, -100);
 		pill.AddComponent<Renderer>();
 		Capsule(pill, 9, false);
 		pill.AddComponent<ParticleSystem>();

@@ -1,9 +1,12 @@
-// Stands in for the engine's player: loads level 0 and runs the engine stand-in's frame loop on
-// commands typed on standard input, one a line (see README.md).
+// Stands in for the engine's player: sets the quality level given as its one argument, loads
+// level 0 and runs the engine stand-in's frame loop on commands typed on standard input, one a line
+// (see README.md).
 using System;
 using System.Globalization;
 using UnityEngine;
 
+if (args.Length > 0)
+	QualitySettings.SetQualityLevel(int.Parse(args[0]));
 Engine.Start(Levels.Build, 0);
 string line;
 while (!Engine.Quit && (line = Console.ReadLine()) != null) {

@@ -96,13 +96,17 @@ namespace UnityEngine {
 				if (!c.gameObject.activeInHierarchy)
 					continue;
 				if (c is Renderer renderer && renderer.enabled)
-					picture.AppendLine(FormattableString.Invariant($"renderer {Path(c)} at {c.transform.position} scale {c.transform.localScale} texture {renderer.material.mainTexture?.name} alpha {renderer.material.color.a:0.###}{renderer.Line()}"));
+					picture.AppendLine(FormattableString.Invariant($"renderer {Path(c)} at {c.transform.position} scale {c.transform.localScale} texture {renderer.material.mainTexture?.name} colour {renderer.material.color} offset {renderer.material.mainTextureOffset}{renderer.Line()}"));
 				else if (c is Animation animation && animation.clip != null)
 					picture.AppendLine($"animation {Path(c)} plays {animation.clip}");
 				else if (c is AudioSource source && source.isPlaying)
 					picture.AppendLine($"audio {Path(c)} plays {source.clip.name}");
 				else if (c is ParticleSystem particles && particles.count > 0)
 					picture.AppendLine($"particles {Path(c)} {particles.count}");
+				else if (c is BloomAndLensFlares bloom && bloom.enabled && c.camera != null)
+					picture.AppendLine($"image effect {Path(c)} BloomAndLensFlares blur {bloom.bloomBlurIterations}");
+				else if (c is NoiseEffect noise && noise.enabled && c.camera != null)
+					picture.AppendLine($"image effect {Path(c)} NoiseEffect");
 			}
 			picture.AppendLine($"ambient light {RenderSettings.ambientLight}");
 			return picture.ToString();

@@ -46,6 +46,10 @@ namespace UnityEngine {
 		}
 
 		public static Vector2 one { get { return new Vector2(1, 1); } }
+
+		public override string ToString() {
+			return FormattableString.Invariant($"({x:0.##}, {y:0.##})");
+		}
 	}
 
 	/// <summary>Rotations are kept as euler angles on Transform; only the identity is ever passed.</summary>
