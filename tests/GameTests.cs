@@ -71,7 +71,6 @@ public class GameTests {
 	[Fact]
 	public void HittingAFigureMovesTenPointsAndSwapsThePlayersForTheNextRound() {
 		Game game = Play.Round();
-		Engine.Run(0.9);
 		Play.Aim("figure1");
 		Play.Click();
 		Assert.Equal(new[] { 35f, 15f }, game.scorePlayer);
@@ -83,10 +82,20 @@ public class GameTests {
 		Assert.True(Play.Until(() => Play.Shows("gui swap"), 1.5));
 		Engine.Run(3.1);
 
+		// Two beats are played, and the player is shot before the pill's first throw.
 		ApplicationManager.controllersUsed = true;
 		Play.Button("P2 A");
-		// The new round's board starts afresh: the second indicator, played last round, scrolls
+		Engine.Run(0.9);
+		Play.Aim("player");
+		Play.Click();
+		Assert.Equal(new[] { 35f, 15f }, game.scorePlayer);
+		Assert.Equal(0, game.gameState);
+		Engine.Run(2.5);
+		Assert.False(Play.Shows("gui swap"));
+
+		// The next round's board starts afresh: the second indicator, played last round, scrolls
 		// toward the first at full size, and the half set swaps after its eight moves.
+		Play.Button("P1 A");
 		Transform[] indicators = Engine.objects.Where(o => o.name == "moveIndicator(Clone)").Select(o => o.transform).ToArray();
 		Vector3 target = indicators[0].position;
 		float distance = (indicators[1].position - target).sqrMagnitude;
@@ -95,12 +104,6 @@ public class GameTests {
 		Assert.True((indicators[1].position - target).sqrMagnitude < distance);
 		Assert.True(Play.Until(() => game.move[0] == 5, 8));
 		Assert.Equal(9, game.playerBeatCount);
-		Play.Aim("player");
-		Play.Click();
-		Assert.Equal(new[] { 35f, 15f }, game.scorePlayer);
-		Assert.Equal(0, game.gameState);
-		Engine.Run(2.5);
-		Assert.False(Play.Shows("gui swap"));
 	}
 
 	[Fact]
