@@ -71,7 +71,7 @@ public class FigureAI : MonoBehaviour {
 			currentMove = newMove;
 		} else if (newMove == 5 ) {
 			// pose
-			int randPose = (int)(Random.value*6 + 1);
+			int randPose = Random.Range(0, 6) + 1;
 			animation.CrossFade ("pose" + randPose, crossfade);
 			currentMove = newMove;
 		}

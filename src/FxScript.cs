@@ -198,8 +198,7 @@ public class fxScript : MonoBehaviour {
 	{
 		if(webActive)
 		{			
-			// Random.value can be 1.0, which would index one past the end of search.
-			string searchTerm = search[(int)(Random.value*search.Length)];
+			string searchTerm = search[Random.Range(0, search.Length)];
 			
 			if(fxMode == 2)
 				searchTerm = "crystal";
@@ -207,6 +206,9 @@ public class fxScript : MonoBehaviour {
 			Debug.Log("Image search term: " + searchTerm);
 			string url = "http://api.flickr.com/services/rest/?method=flickr.photos.search&api_key=YOUR_FLICKR_API_KEY&license=7&text=" + searchTerm;
 		    www = new WWW(url);
+			// Polling left from an earlier search or image stops; the new search gets its own 30 tries.
+			CancelInvoke();
+			loadAttempts = 0;
 			Invoke("checkSearchLoad", 1);
 		}
 	}	
@@ -235,7 +237,7 @@ public class fxScript : MonoBehaviour {
 			else
 			{
 				// Select a random result item and load it for use as environment texture.
-				int rand = (int)(Random.value*(xnl.Count-1));
+				int rand = Random.Range(0, xnl.Count);
 				XmlAttributeCollection attributes = xnl[rand].Attributes;
 				// The attributes are read by position, so this relies on the order of attributes
 				// in the response.
@@ -269,8 +271,9 @@ public class fxScript : MonoBehaviour {
 	{
 		if(www.isDone)
 		{
-			// The downloaded image overwrites natureBackground in place.
-			www.LoadImageIntoTexture(natureBackground);
+			// The downloaded image overwrites natureBackground in place; a failed download leaves it.
+			if(www.error == null)
+				www.LoadImageIntoTexture(natureBackground);
 		}
 		else 
 		{

@@ -51,9 +51,9 @@ public class GUIScript : MonoBehaviour {
 		if (gameScript.gameState == 1) {
 			// player1 start
 			if (gameScript.activePlayer == 0) {
-				GUI.DrawTexture(new Rect(BORDER+35*scale, BORDER+30*scale, gui_start1.width*scale, gui_start2.height*scale), gui_start1);
+				GUI.DrawTexture(new Rect(BORDER+35*scale, BORDER+30*scale, gui_start1.width*scale, gui_start1.height*scale), gui_start1);
 			} else {
-				GUI.DrawTexture(new Rect(Screen.width-BORDER-35*scale-gui_start2.width*scale, BORDER+30*scale, gui_start1.width*scale, gui_start2.height*scale), gui_start2);
+				GUI.DrawTexture(new Rect(Screen.width-BORDER-35*scale-gui_start2.width*scale, BORDER+30*scale, gui_start2.width*scale, gui_start2.height*scale), gui_start2);
 			}
 		}
 		else if (gameScript.gameState == 3) {
@@ -71,8 +71,9 @@ public class GUIScript : MonoBehaviour {
 			GUI.DrawTexture(new Rect(Screen.width/2-human_aerobics_logo.width*scale/2, 50, human_aerobics_logo.width*scale, human_aerobics_logo.height*scale), human_aerobics_logo);
 			
 		}
-		// laughing
-		laughing_frame = laughing_frame == 0 ? 1 : 0;
+		// laughing, once a frame: OnGUI runs for the layout too
+		if(Event.current.type == EventType.Repaint)
+			laughing_frame = laughing_frame == 0 ? 1 : 0;
 		
 		// vignette
 		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), vignette);

@@ -278,7 +278,7 @@ public class Game : MonoBehaviour {
 			bool placed = false;
 			while (!placed) {
 				// The tutorial uses fixed slots, so the layout is the same every time.
-				int randomPos = tutorial ? i : (int)(Random.value*figurePosition.Length);
+				int randomPos = tutorial ? i : Random.Range(0, figurePosition.Length);
 				if(!sortedPositions[randomPos]) {
 					figure[i].position = figurePosition[randomPos];
 					GameObject body = GameObject.Find(figure[i].name + "/Body");
@@ -319,8 +319,7 @@ public class Game : MonoBehaviour {
 		// A new track is chosen only when the current one has stopped or has run past 15 seconds.
 		// Otherwise the music keeps going.
 		if(audioSource.time > 15 || !audioSource.isPlaying ) {
-			// Random.value can be exactly 1, which gives 3, the tutorial track.
-			int rnd = (int)(Random.value*3);
+			int rnd = Random.Range(0, 3);
 			if(tutorial) {
 				rnd = 3;
 			}
@@ -350,9 +349,9 @@ public class Game : MonoBehaviour {
 			}
 		}
 		else {
-			// This branch mixes beat units with sample units, so beatCount ends up being a sample
-			// count and not a beat index.
-			beatCount = (int)((beatCount+.5f)* timePerBeat * audioSource.clip.frequency);
+			// The music keeps going, so beatCount takes the beat that it has reached, rounded as
+			// FixedUpdate advances it.
+			beatCount = (int)(audioSource.timeSamples / timePerBeat / audioSource.clip.frequency + .5f);
 		}
 		onBeat = true;
 		musicIsPlaying = true;
@@ -461,7 +460,7 @@ public class Game : MonoBehaviour {
 			// Difficulty 1 allows sets 0 to 3, and difficulty 3 or more allows all 12. The float
 			// is truncated first, so 1.95 still counts as 1.
 			int numMoveSet = Mathf.Min(MOVE_SET_NUM, (int)difficultyPlayer[activePlayer]*4); // increas number of possible moves with difficulty
-			int selectedMoveSet = (int)(Random.value * numMoveSet);
+			int selectedMoveSet = Random.Range(0, numMoveSet);
 			Debug.Log("New set: " + selectedMoveSet + ".  Max:" + numMoveSet);
 			for ( int i=move.Length/2 ; i<move.Length ; i++ ) {
 				move[i] = moveSet[selectedMoveSet,i-move.Length/2];

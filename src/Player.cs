@@ -357,8 +357,7 @@ public class Player : MonoBehaviour
 		}
 		else if(newMove == 5)
 		{
-			// Random.value can return 1.0, so poseIndex falls in 1..6 and can rarely reach 7.
-			int poseIndex = (int)(Random.value*6) + 1;
+			int poseIndex = Random.Range(0, 6) + 1;
 			animation.CrossFade("pose" + poseIndex, speed);
 			currentMove = newMove;
 		}

@@ -70,6 +70,7 @@ void FixedUpdate(){
 	
 	// At 0.1 per step a full orbit takes about 63 fixed steps.
 	orbit+=0.1f;
+	vhsPile.position = new Vector3(x, y, z);
 	vhsPile.Rotate(Vector3.up, 0.2f);
 	vhsPile.Rotate(Vector3.forward, 0.5f);
 	vhsPile.Rotate(Vector3.right, 0.1f);
@@ -110,7 +111,7 @@ void FixedUpdate(){
 	
 void OnGUI(){
 		if(!menuControls.controllerSelect){
-			GUI.DrawTexture(new Rect(Screen.width/2- christian.width/2 * scale,Screen.height - christian.height - Screen.height/48,christian.width*scale,christian.height*scale),christian, ScaleMode.ScaleToFit, true);
+			GUI.DrawTexture(new Rect(Screen.width/2- christian.width/2 * scale,Screen.height - christian.height * scale - Screen.height/48,christian.width*scale,christian.height*scale),christian, ScaleMode.ScaleToFit, true);
 			GUI.DrawTexture(new Rect(Screen.width/2- logo.width/2 * scale,Screen.height/8,logo.width*scale,logo.height*scale),logo, ScaleMode.ScaleToFit, true);
 		}else{
 			// A slot shows its prompt only while no conflicting choice has been made for that

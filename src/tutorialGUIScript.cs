@@ -68,9 +68,9 @@ public class tutorialGUIScript : MonoBehaviour {
 		if(gameScript.gameState == 1){
 			
 			if(gameScript.activePlayer == 0){
-				GUI.DrawTexture(new Rect(BORDER + 35*scale,BORDER + 30*scale,gui_start1.width*scale,gui_start2.height*scale),gui_start1, ScaleMode.StretchToFill, true);
+				GUI.DrawTexture(new Rect(BORDER + 35*scale,BORDER + 30*scale,gui_start1.width*scale,gui_start1.height*scale),gui_start1, ScaleMode.StretchToFill, true);
 			}else{
-				GUI.DrawTexture(new Rect(Screen.width-BORDER- 35*scale-gui_start2.width*scale,BORDER + 30*scale,gui_start1.width*scale,gui_start2.height*scale),gui_start2, ScaleMode.StretchToFill, true);
+				GUI.DrawTexture(new Rect(Screen.width-BORDER- 35*scale-gui_start2.width*scale,BORDER + 30*scale,gui_start2.width*scale,gui_start2.height*scale),gui_start2, ScaleMode.StretchToFill, true);
 			}
 			
 		}else if(gameScript.gameState == 3){
@@ -87,9 +87,10 @@ public class tutorialGUIScript : MonoBehaviour {
 		
 		
 		
-		// The laughing head frame flips on every OnGUI call, which can run several times per
-		// frame, so the alternation rate is not fixed.
-		laughing_frame = laughing_frame == 0 ? 1 : 0;
+		// The laughing head frame flips once a frame, on the repaint, though OnGUI can run several
+		// times per frame.
+		if(Event.current.type == EventType.Repaint)
+			laughing_frame = laughing_frame == 0 ? 1 : 0;
 		
 		GUI.DrawTexture(new Rect(0, 0,Screen.width,Screen.height),vignette, ScaleMode.StretchToFill, true);
 

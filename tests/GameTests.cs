@@ -21,6 +21,9 @@ public class GameTests {
 		Assert.True(Play.Until(() => game.beatCount == 9, 10));
 		Assert.Equal(5, game.newMove);
 		Assert.NotEqual("idle", GameObject.Find("figure1").animation.clip);
+		// started again while the music plays on, the round keeps its beat
+		game.startMusic();
+		Assert.Equal(9, game.beatCount);
 	}
 
 	[Fact]

@@ -193,6 +193,14 @@ namespace UnityEngine {
 		}
 	}
 
+	/// <summary>The GUI event being handled: the stand-in sends OnGUI once a frame, for the repaint.</summary>
+	public class Event {
+		public static Event current { get; } = new Event();
+		public EventType type { get { return EventType.Repaint; } }
+	}
+
+	public enum EventType { Repaint }
+
 	public static class GL {
 		/// <summary>Nothing is rendered, so there is nothing to clear.</summary>
 		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }

@@ -90,5 +90,8 @@ namespace UnityEngine {
 
 		/// <summary>From 0 to 1; the rounding to float can give 1 itself, as the engine can.</summary>
 		public static float value { get { return (float)random.NextDouble(); } }
+
+		/// <summary>From min up to max, max left out.</summary>
+		public static int Range(int min, int max) { return random.Next(min, max); }
 	}
 }

@@ -148,6 +148,10 @@ namespace UnityEngine {
 			Engine.invokes.Add((this, methodName, Engine.time + time));
 		}
 
+		public void CancelInvoke() {
+			Engine.invokes.RemoveAll(call => call.target == this);
+		}
+
 		/// <summary>Calls the behaviour's method of that name, private or public, if it has one.</summary>
 		internal void Send(string method, params object[] args) {
 			(Type, string) key = (GetType(), method);
