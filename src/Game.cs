@@ -383,8 +383,7 @@ public class Game : MonoBehaviour {
 			else {
 				targetMaterialAlpha = 1;
 				Color previous = targetMaterial.color;
-				Color cos = new Color(previous.r, targetMaterial.color.g, targetMaterial.color.b, targetMaterialAlpha);				
-				targetMaterial.color = cos;
+				targetMaterial.color = new Color(previous.r, targetMaterial.color.g, targetMaterial.color.b, targetMaterialAlpha);
 			}			
 			
 			// Dances
@@ -410,8 +409,7 @@ public class Game : MonoBehaviour {
 			}
 		} else { //no dancing
 			Color previous = targetMaterial.color;
-			Color cos = new Color(previous.r, targetMaterial.color.g, targetMaterial.color.b, 0);				
-			targetMaterial.color = cos;			
+			targetMaterial.color = new Color(previous.r, targetMaterial.color.g, targetMaterial.color.b, 0);
 		}
 		
 		//lose game

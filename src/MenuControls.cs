@@ -108,9 +108,7 @@ public class MenuControls : MonoBehaviour {
 					controllerSelect = true;
 				}					
 				
-				GameObject mc = GameObject.Find ( "vhs" );
-
-				Destroy( mc );
+				Destroy( GameObject.Find ( "vhs" ) );
 				
 				audioSource.clip = selectClip;
 				audioSource.Play();
